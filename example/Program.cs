@@ -180,7 +180,7 @@ public static class Program
 
     static string Shown(bool shown) => shown ? "shown" : "hidden";
 
-    public static string Status()
+    static string Status()
     {
         string shown = $"scene {SceneManager.loaded} | time {Time.time:0.00} | scale {Time.timeScale} | volume {AudioListener.volume}";
         if (SceneManager.loaded == 0)
