@@ -35,7 +35,7 @@ public class LoadingScreen : MonoBehaviour
         {
             load.gameObject.SetActive(true);
         }
-        load.transform.RotateAround(new Vector3((int)(Screen.width * 0.97), (int)(Screen.width * 0.03), 0), new Vector3(0, 0, 1), -10);
+        load.transform.RotateAround(new Vector3((int)(Screen.width * 0.97), (int)(Screen.width * 0.03), 0), Vector3.forward, -10);
         if (t > 2)
         {
             op.allowSceneActivation = true;
